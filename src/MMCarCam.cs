@@ -42,22 +42,20 @@ public class MMCarCam : MonoBehaviour
         if (target)
         {
 			if (Input.touchCount > 0) {
-						if (Input.GetTouch (0).phase == TouchPhase.Moved) {
 
-								Vector2 delta = Input.GetTouch (0).deltaPosition;
-								// Touch 0's delta is added once per touch not over UI; delta.x 4
-								// adds 4*250*0.02 = 20 degrees per such touch.
+								// Each moving touch not over UI adds its own delta; delta.x 4
+								// adds 4*250*0.02 = 20 degrees.
 								foreach (Touch touch in Input.touches) {
 							
 										int touchID = touch.fingerId;
+										Vector2 delta = touch.deltaPosition;
 
-										if (!EventSystem.current.IsPointerOverGameObject (touchID)) {
+										if (touch.phase == TouchPhase.Moved && !EventSystem.current.IsPointerOverGameObject (touchID)) {
 												x += delta.x * xSpeed * 0.02f; 
 												y -= delta.y * ySpeed * 0.02f; 
 		
 										}
 								}
-						}
 			}
 
             // Only pitch is clamped; yaw grows unbounded.

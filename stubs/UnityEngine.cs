@@ -193,8 +193,6 @@ public static class Scene {
 public static class Input {
     public static Touch[] touches = new Touch[0];
     public static int touchCount => touches.Length;
-
-    public static Touch GetTouch(int index) => touches[index];
 }
 
 public struct Touch {

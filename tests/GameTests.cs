@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -48,5 +49,25 @@ public class GameTests {
             Assert.Equal(i == 0 || kept == 0 || i == kept, (bool)game.Hospitals[i]);
             Assert.Equal(i == kept && i > 0, game.Hospitals[i].activeSelf);
         }
+    }
+
+    static Touch Finger(int id, float dx, TouchPhase phase) => new Touch { fingerId = id, phase = phase, deltaPosition = new Vector2 { x = dx } };
+
+    [Fact]
+    public void OrbitCameraTurnsByEachMovingFingerOffTheUI() {
+        var cam = Level(0).cam.transform;
+        Host.Do("touch 4 0");
+        Assert.Equal("(-3.42, 0.00, -9.40) (0.00, 20.00, 0.00)", $"{cam.position} {cam.eulerAngles}");
+        Host.Do("touch 4 0 ui");
+        EventSystem.current.overUI.Add(0);
+        Input.touches = new[] { Finger(0, 4, TouchPhase.Moved), Finger(1, -1, TouchPhase.Moved) };
+        Frames(1);
+        Input.touches = new[] { Finger(0, 0, TouchPhase.Stationary), Finger(1, -1, TouchPhase.Moved) };
+        Frames(1);
+        EventSystem.current.overUI.Clear();
+        Input.touches = new[] { Finger(0, 4, TouchPhase.Moved), Finger(1, 0, TouchPhase.Stationary) };
+        Frames(1);
+        Input.touches = new Touch[0];
+        Assert.Equal(30, cam.eulerAngles.y, 3);
     }
 }
