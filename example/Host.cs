@@ -1,5 +1,5 @@
-// The start: plays Unity's part. It loads scene 1, then, for each line of standard input, passes
-// on what the player or the physics does, runs one second of frames and prints the state.
+// The start: plays Unity's part. It loads scene 1, then for each input line passes on what the
+// player or the physics does, runs one second of frames and prints the state.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -17,7 +17,7 @@ public static class Host {
         }
     }
 
-    // Scene 1 is a level, scene 2 the end screen. Prefabs are inactive so that only clones act.
+    // Prefabs are inactive so that only their clones act.
     public static void Build(int scene) {
         if (scene == 1) {
             var game = new GameObject("GameController").AddComponent<Game_Controller>();
@@ -52,7 +52,6 @@ public static class Host {
         return o;
     }
 
-    // A line is "<object> <method>", "touch <dx> <dy> [ui]", "hit <object> <other>" or "enter <object> <other>".
     public static string Do(string line) {
         var words = line.Split(' ').Append("").ToArray();
         bool contact = words[0] == "hit" || words[0] == "enter";

@@ -2,9 +2,9 @@ using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
 
-// The saved progress that every scene shares, kept as XML under Application.persistentDataPath.
+// The saved progress that every scene shares, kept as XML.
 public class Utilz {
-    // The index into Game_Controller.Levels; 0 is the first level.
+    // An index into Game_Controller.Levels.
     public int CurrentLevel;
     public int totalLvlUnlocked = 1;
     public bool isCurrLevelCleared;
@@ -13,7 +13,7 @@ public class Utilz {
     static Utilz loaded;
     static string FilePath => Path.Combine(Application.persistentDataPath, "Utilz.xml");
 
-    // Read back from the file on first use, or a new game; setting null makes the next use read it.
+    // Read from the file on first use; set null, it is read again.
     public static Utilz ins {
         get {
             if (loaded == null) {

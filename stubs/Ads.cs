@@ -1,5 +1,5 @@
-// Stand-ins for the five ad SDKs, which reach no network: each is ready only when its caller says
-// so, and each ad shown is printed and kept in Ads.shown.
+// Stand-ins for the ad SDKs, which reach no network: each is ready when its caller says so, and
+// each ad shown is printed and kept in Ads.shown.
 using System;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using N = System.Numerics;
@@ -92,7 +91,6 @@ public class Transform : Component {
     public Vector3 position;
     public Quaternion rotation = Quaternion.Euler(0, 0, 0);
 
-    // Pitch and yaw from the forward axis, roll from the right and up axes.
     public Vector3 eulerAngles {
         get {
             Vector3 forward = rotation * new Vector3(0, 0, 1), right = rotation * new Vector3(1, 0, 0), up = rotation * new Vector3(0, 1, 0);
@@ -140,7 +138,7 @@ public static class Time {
 public static class Application {
     public static int loadedLevel;
     public static string lastURL;
-    public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "Game");
+    public static string persistentDataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/unity3d/Game";
     // Set by the host: builds the scene of that index.
     public static Action<int> onLoadLevel;
 
@@ -174,7 +172,7 @@ public static class Scene {
         }
     }
 
-    // Runs a coroutine up to its next yield; a WaitForSeconds holds it for that much scaled time.
+    // Runs a coroutine to its next yield; a WaitForSeconds holds it for that scaled time.
     internal static void Resume(IEnumerator routine) {
         waits.Remove(routine);
         if (routine.MoveNext()) {
@@ -217,7 +215,7 @@ public struct Vector3 {
     public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
-// Handed on to System.Numerics; Euler turns about z, then x, then y, as Unity does.
+// Euler turns about z, then x, then y, as Unity does.
 public struct Quaternion {
     N.Quaternion q;
 
