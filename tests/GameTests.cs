@@ -161,10 +161,11 @@ public class GameTests {
             AppLovin.ready = ready.Contains("AppLovin");
             Heyzap.HZInterstitialAd.ready = ready.Contains("Heyzap");
             Ads.shown.Clear();
-            Utilz.ins.isCurrLevelCleared = place == "cleared";
-            Application.LoadLevel(place == "pause" ? 1 : 2);
-            Frames(1);
-            GameObject.Find("GameController")?.SendMessage("PauseGameNow");
+            if (place == "pause") {
+                Level(0).gameObject.SendMessage("PauseGameNow");
+            } else {
+                End(place == "cleared");
+            }
             Frames(13);
             Assert.Equal(networks[first] + " interstitial", Assert.Single(Ads.shown, ad => ad.EndsWith("interstitial")));
         }
