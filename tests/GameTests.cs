@@ -180,7 +180,7 @@ public class GameTests {
         Assert.Equal("(-3.42, 0.00, -9.40) (0.00, 20.00, 0.00)", $"{cam.position} {cam.eulerAngles}");
         Host.Do("touch 4 0 ui");
         EventSystem.current.overUI.Add(0);
-        Input.touches = new[] { Finger(0, 0), Finger(1, -1) };
+        Input.touches = new[] { Finger(0, 4), Finger(1, -1) };
         Frames(1);
         EventSystem.current.overUI.Clear();
         Input.touches = new[] { Finger(0, 4), Finger(1, 0) };
