@@ -47,10 +47,9 @@ public class MMCarCam : MonoBehaviour
 								// adds 4*250*0.02 = 20 degrees.
 								foreach (Touch touch in Input.touches) {
 							
-										int touchID = touch.fingerId;
 										Vector2 delta = touch.deltaPosition;
 
-										if (touch.phase == TouchPhase.Moved && !EventSystem.current.IsPointerOverGameObject (touchID)) {
+										if (touch.phase == TouchPhase.Moved && !EventSystem.current.IsPointerOverGameObject (touch.fingerId)) {
 												x += delta.x * xSpeed * 0.02f; 
 												y -= delta.y * ySpeed * 0.02f; 
 		
